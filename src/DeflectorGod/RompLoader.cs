@@ -1,6 +1,7 @@
 using BepInEx;
 using UnityEngine;
 using Landfall.TABS;
+using SLMAStandalone;
 
 namespace DeflectorGod
 {
