@@ -236,15 +236,14 @@ namespace DeflectorGod
         public static void SetProjectile(GameObject proj, ProjectileHit projhit, LandfallUnitDatabase db) {
         }
         public static void SetCombatMove(GameObject move, DodgeMove dodge, BlockMove block, SpawnObject spawn, Cost cost, Wings wings, ReaperWings reaper, LandfallUnitDatabase db) {
-            // The spawned effect is rebuilt on a new object BG and recoloured, and the move is
-            // then pointed at BG.
+            // The spawned effect is copied into the pool as BG and recoloured there, and the move
+            // is then pointed at BG, so the game's own effect stays as it was.
             if (move == MyPool.GetObject("Foolhardy")) {
                 Material mat = new Material((Material)GLoader.GDic["materials"]["ExpotionSwirl"]);
                 // Channels above 1 make a colour brighter than plain white on materials that
                 // accept it.
                 mat.color = new Color(3f, 2f, 1f);
-                GameObject BG = new GameObject();
-                BG.DeepCopyOf(move.GetComponentInChildren<SpawnObject>().objectToSpawn);
+                GameObject BG = MyPool.AddObject("FoolhardyEffect", move.GetComponentInChildren<SpawnObject>().objectToSpawn, true);
                 foreach(ParticleSystem part in BG.GetComponentsInChildren<ParticleSystem>()){
                     part.startColor = new Color(3f, 2f, 1f);
                     part.startSpeed *= 0.2f;
