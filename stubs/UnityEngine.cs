@@ -33,7 +33,7 @@ namespace UnityEngine
         {
             var copies = new Dictionary<object, object>();
             GameObject copy = Copy(original, copies);
-            foreach (var pair in copies.Where(p => p.Key is Component && !(p.Key is Transform)).ToList())
+            foreach (var pair in copies.Where(p => p.Key is Component && !(p.Key is Transform)))
                 for (Type type = pair.Key.GetType(); type != typeof(Component); type = type.BaseType)
                     foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                         field.SetValue(pair.Value, CopyValue(field.GetValue(pair.Key), copies));
@@ -75,7 +75,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
