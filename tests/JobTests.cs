@@ -152,6 +152,7 @@ public class JobTests : IClassFixture<LoadedPlugin>
             GameObject move = MyPool.GetObject(name);
             Assert.Equal(block.transform.localScale * scale, move.transform.localScale);
             Assert.True(move.GetComponent<BlockMove>().reflect);
+            Assert.Equal(int.MaxValue, move.GetComponent<BlockMove>().projectilesPerBlock);
             Assert.Equal(0f, move.GetComponent<Counter>().cooldown);
             Assert.False(move.GetComponent<GoToBodyPart>().enabled);
         }

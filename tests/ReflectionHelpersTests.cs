@@ -40,9 +40,10 @@ public class ReflectionHelpersTests
 
         Counter source = new GameObject("source").AddComponent<Counter>();
         source.cooldown = 3f;
+        source.enabled = false;
         GameObject target = new GameObject("target");
         Assert.Same(target, target.AddCopiedComponent(source));
-        Assert.Equal(3f, target.GetComponent<Counter>().cooldown);
+        Assert.Equal((3f, false), (target.GetComponent<Counter>().cooldown, target.GetComponent<Counter>().enabled));
     }
 
     [Fact]

@@ -263,7 +263,9 @@ namespace DeflectorGod
                 move.GetComponentInChildren<Counter>().counter *= 10;
                 move.GetComponentInChildren<GoToBodyPart>().enabled = false;
                 block.GetComponentInChildren<BlockMove>().projectilesPerBlock = int.MaxValue / 20;
-                block.GetComponentInChildren<BlockMove>().projectilesPerBlock *= 1000000000;
+                // Multiplied as a long and held at int.MaxValue, so the count stays huge instead of
+                // wrapping.
+                block.GetComponentInChildren<BlockMove>().projectilesPerBlock = (int)System.Math.Min(block.GetComponentInChildren<BlockMove>().projectilesPerBlock * 1000000000L, int.MaxValue);
                 block.GetComponentInChildren<BlockMove>().blockPower = float.MaxValue / 20;
                 block.GetComponentInChildren<BlockMove>().blockPower *= 100000000;
                 block.GetComponentInChildren<BlockMove>().blockAngle *= 360;
@@ -281,7 +283,7 @@ namespace DeflectorGod
                 move.GetComponentInChildren<Counter>().counter *= 10;
                 move.GetComponentInChildren<GoToBodyPart>().enabled = false;
                 block.GetComponentInChildren<BlockMove>().projectilesPerBlock = int.MaxValue / 20;
-                block.GetComponentInChildren<BlockMove>().projectilesPerBlock *= 1000000000;
+                block.GetComponentInChildren<BlockMove>().projectilesPerBlock = (int)System.Math.Min(block.GetComponentInChildren<BlockMove>().projectilesPerBlock * 1000000000L, int.MaxValue);
                 block.GetComponentInChildren<BlockMove>().blockPower = float.MaxValue / 20;
                 block.GetComponentInChildren<BlockMove>().blockPower *= 100000000;
                 block.GetComponentInChildren<BlockMove>().blockAngle *= 360;
@@ -298,7 +300,7 @@ namespace DeflectorGod
                 move.GetComponentInChildren<Counter>().counter *= 10;
                 move.GetComponentInChildren<GoToBodyPart>().enabled = false;
                 block.GetComponentInChildren<BlockMove>().projectilesPerBlock = int.MaxValue / 20;
-                block.GetComponentInChildren<BlockMove>().projectilesPerBlock *= 1000000000;
+                block.GetComponentInChildren<BlockMove>().projectilesPerBlock = (int)System.Math.Min(block.GetComponentInChildren<BlockMove>().projectilesPerBlock * 1000000000L, int.MaxValue);
                 block.GetComponentInChildren<BlockMove>().blockPower = float.MaxValue / 20;
                 block.GetComponentInChildren<BlockMove>().blockPower *= 100000000;
                 block.GetComponentInChildren<BlockMove>().blockAngle *= 360;

@@ -10,9 +10,10 @@ namespace SLMAStandalone
     public static class ReflectionHelpers
     {
         /// <summary>
-        /// -1 sets every flag bit: public, non-public, instance, static and the rest.
+        /// Every flag bit (public, non-public, instance, static and the rest) but DeclaredOnly, so
+        /// members that a base class declares are found too.
         /// </summary>
-        private const BindingFlags AllFlags = (BindingFlags)(-1);
+        private const BindingFlags AllFlags = (BindingFlags)(-1) & ~BindingFlags.DeclaredOnly;
 
         #region Reflection
 
