@@ -236,25 +236,25 @@ namespace DeflectorGod
         public static void SetProjectile(GameObject proj, ProjectileHit projhit, LandfallUnitDatabase db) {
         }
         public static void SetCombatMove(GameObject move, DodgeMove dodge, BlockMove block, SpawnObject spawn, Cost cost, Wings wings, ReaperWings reaper, LandfallUnitDatabase db) {
-            // The spawned effect is copied into the pool as BG and recoloured there, and the move
-            // is then pointed at BG, so the game's own effect stays as it was.
+            // The spawned effect is copied into the pool as "FoolhardyEffect" and recoloured there,
+            // and the move is then pointed at the copy, so the game's own effect stays as it was.
             if (move == MyPool.GetObject("Foolhardy")) {
                 Material mat = new Material((Material)GLoader.GDic["materials"]["ExpotionSwirl"]);
                 // Channels above 1 make a colour brighter than plain white on materials that
                 // accept it.
                 mat.color = new Color(3f, 2f, 1f);
-                GameObject BG = MyPool.AddObject("FoolhardyEffect", move.GetComponentInChildren<SpawnObject>().objectToSpawn, true);
-                foreach(ParticleSystem part in BG.GetComponentsInChildren<ParticleSystem>()){
+                GameObject effect = MyPool.AddObject("FoolhardyEffect", move.GetComponentInChildren<SpawnObject>().objectToSpawn, true);
+                foreach(ParticleSystem part in effect.GetComponentsInChildren<ParticleSystem>()){
                     part.startColor = new Color(3f, 2f, 1f);
                     part.startSpeed *= 0.2f;
                     part.startLifetime *= 10f;
                     part.gameObject.transform.localScale *= 10f;
                 }
-                foreach (ParticleSystemRenderer renderer in BG.GetComponentsInChildren<ParticleSystemRenderer>()) {
+                foreach (ParticleSystemRenderer renderer in effect.GetComponentsInChildren<ParticleSystemRenderer>()) {
                     renderer.material = mat;
                     renderer.trailMaterial = mat;
                 }
-                move.GetComponentInChildren<SpawnObject>().objectToSpawn = BG;
+                move.GetComponentInChildren<SpawnObject>().objectToSpawn = effect;
             }
             // "block" is the BlockMove on the move object itself; a move without one would throw
             // here.
