@@ -59,8 +59,7 @@ namespace SLMAStandalone
         public static GameObject AddCopiedComponent<T>(this GameObject obj, T componentToCopy) where T : Component
         {
             // Adds a new T and overwrites its members with those of the given component.
-            Component component = obj.AddComponent<T>().DeepCopyOf(componentToCopy);
-            return component.gameObject;
+            return obj.AddComponent<T>().DeepCopyOf(componentToCopy).gameObject;
         }
         public static T SetHideFlags<T>(this T obj, HideFlags flags = HideFlags.DontSave) where T : UnityEngine.Object
         {
